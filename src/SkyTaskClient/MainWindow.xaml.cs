@@ -33,6 +33,7 @@ namespace SkyTaskClient
         public MainWindow()
         {
             InitializeComponent();
+            password.Password = (this.DataContext as MainWindowViewModel).Password;
             this.WindowState = WindowState.Normal;
             this.Topmost = true;
             GalaSoft.MvvmLight.Messaging.Messenger.Default.Register<string>(
@@ -548,6 +549,11 @@ namespace SkyTaskClient
             {
                 SkyTaskClient.Https.Logger.Instance.Log(ex);
             }
+        }
+
+        private void password_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            (this.DataContext as MainWindowViewModel).Password = password.Password;
         }
 
         private void btnMinWindow_Click(object sender, RoutedEventArgs e)

@@ -95,7 +95,7 @@ namespace SkyTaskClient
             bool result = false;
             string newVersion = string.Empty;
             WebClient client = new WebClient();
-            string xmlUrl = "http://toolkit.example/SkyTaskClient/version/update.xml";
+            string xmlUrl = System.Configuration.ConfigurationManager.AppSettings["UpdateUrl"];
             Version localVersion = Assembly.GetExecutingAssembly().GetName().Version;
             try
             {

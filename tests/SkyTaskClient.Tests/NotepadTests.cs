@@ -45,6 +45,7 @@ namespace SkyTaskClient.Tests
             Assert.Empty(XDocument.Load(SystemState.configPath).Root.Elements("File"));
             Assert.False(File.Exists(txtPath));
             Assert.DoesNotContain(file, SystemState.NotepadFiles);
+            File.Delete(SystemState.configPath);
         }
 
         private static XElement Note()

@@ -18,10 +18,12 @@ namespace SkyTaskClient.Tests
             File.WriteAllText(SystemState.configPath, "<FilesInfo />");
             // 与 MainWindow 新建便签一样：NewXML，再按 XML 中的信息加载
             NotepadWindowViewModel.NewXML(7);
-            NotepadFile file = new NotepadFile { FileID = 7, Name = "新笔记", Path = "Files\\T7.txt", IsShow = true };
+            NotepadFile file = new NotepadFile { FileID = 7, Name = "新笔记", Path = "Files\\T7.txt", IsShow = true, Left = 10, Top = 20, Width = 300, Height = 300 };
             SystemState.NotepadFiles.Add(file);
             NotepadWindowViewModel vm = new NotepadWindowViewModel { IsShow = true };
             vm.LoadNotepadWindow(file);
+            // 内容文件尚不存在时，位置和大小也按 XML 中的信息加载
+            Assert.Equal(new double[] { 10, 20, 300, 300 }, new[] { vm.LeftPro, vm.TopPro, vm.WidthPro, vm.HeightPro });
             string txtPath = AppDomain.CurrentDomain.BaseDirectory + file.Path;
 
             vm.ContentStr = "第一行\r\n第二行";

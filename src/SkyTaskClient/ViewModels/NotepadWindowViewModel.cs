@@ -95,6 +95,10 @@ namespace SkyTaskClient.ViewModels
             FileId = notepadFile.FileID;
             FilePath = notepadFile.Path;
             TitleStr = notepadFile.Name;
+            LeftPro = notepadFile.Left;
+            TopPro = notepadFile.Top;
+            WidthPro = notepadFile.Width;
+            HeightPro = notepadFile.Height;
             string filepath = AppDomain.CurrentDomain.BaseDirectory + notepadFile.Path;
             if (!File.Exists(filepath))
             {
@@ -121,10 +125,6 @@ namespace SkyTaskClient.ViewModels
             //记事本内容，这个控件内容
             reader.Close();
             ContentStr = notepadFile.Txt;
-            LeftPro = notepadFile.Left;
-            TopPro = notepadFile.Top;
-            WidthPro = notepadFile.Width;
-            HeightPro = notepadFile.Height;
         }
 
         public void SaveXML(bool isTitle)

@@ -245,9 +245,9 @@ namespace SkyTaskClient.ViewModels
                 RefData();
 
                 StartTasksTimer();
-            }
 
-            RegistryOperation.WriteRegistry(Username, true, "Software\\BrineNix\\SkyTaskClientCurrentUser", Password);
+                RegistryOperation.WriteRegistry(Username, true, "Software\\BrineNix\\SkyTaskClientCurrentUser", Password);
+            }
 
             Messenger.Default.Send("", "ShowMain");
         }

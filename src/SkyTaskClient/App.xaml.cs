@@ -67,6 +67,7 @@ namespace SkyTaskClient
                 {
                     CustomMessageBox.ShowMessageBox(PromptButton.Yes, "程序已经启动，请在任务栏小图标处打开！");
                     Shutdown();
+                    return;
                 }
                 string versionNo = string.Empty;
                 if (CheckUpdate(out versionNo))

@@ -43,7 +43,7 @@ namespace SkyTaskClient
                    {
                        Application.Current.Dispatcher.Invoke(new Action(() =>
                        {
-                           if (SystemState.Userz != null)
+                           if (SystemState.User != null)
                            {
                                this.ShowInTaskbar = false;
                                this.Height = 300;
@@ -79,13 +79,13 @@ namespace SkyTaskClient
                           {
                               try
                               {
-                                  var doio4 = await DataRepository.GetMsgList(SystemState.Userz.Token, "0", 1);//getsystemNotice
+                                  var doio4 = await DataRepository.GetMsgList(SystemState.User.Token, "0", 1);//getsystemNotice
                                   string ids = "";
                                   foreach (var item in doio4)
                                   {
                                       ids = ids + item.Id + ",";
                                   }
-                                  var doio5 = await DataRepository.ReadMsgList(SystemState.Userz.Token, ids);
+                                  var doio5 = await DataRepository.ReadMsgList(SystemState.User.Token, ids);
                                   string status = doio5.Status;
                               }
                               catch (Exception ex)

@@ -39,7 +39,7 @@ namespace SkyTaskClient.Tests
         [Fact]
         public async Task QuadrantListAndPanelCountsComeFromServer()
         {
-            SystemState.Userz = await DataRepository.GetUserId("zhangsan", "123456");
+            SystemState.User = await DataRepository.GetUserId("zhangsan", "123456");
             MainWindowViewModel main = new MainWindowViewModel();
             TaskListWindowViewModel list = new TaskListWindowViewModel();
 
@@ -57,16 +57,16 @@ namespace SkyTaskClient.Tests
         [Fact]
         public async Task MessagesAreListedThenMarkedRead()
         {
-            SystemState.Userz = await DataRepository.GetUserId("zhangsan", "123456");
+            SystemState.User = await DataRepository.GetUserId("zhangsan", "123456");
             TaskListWindowViewModel list = new TaskListWindowViewModel();
 
             list.LoadData("0", null);
 
             WaitFor(() => list.MsgDataList != null);
             Assert.Equal(new[] { 1, 2, 3 }, list.MsgDataList.Select(n => n.Id));
-            ResultInfo result = await DataRepository.ReadMsgList(SystemState.Userz.Token, "1,2,3,");
+            ResultInfo result = await DataRepository.ReadMsgList(SystemState.User.Token, "1,2,3,");
             Assert.Equal("1", result.Status);
-            Assert.Empty(await DataRepository.GetMsgList(SystemState.Userz.Token, "0", 1));
+            Assert.Empty(await DataRepository.GetMsgList(SystemState.User.Token, "0", 1));
         }
 
         private static void WaitFor(Func<bool> done)

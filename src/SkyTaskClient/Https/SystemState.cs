@@ -13,7 +13,7 @@ namespace SkyTaskClient.Https
         /// <summary>
         /// 登录后的用户
         /// </summary>
-        public static UserInfo Userz { get; set; }
+        public static UserInfo User { get; set; }
 
         public static List<TaskInfo> TaskInfos { get; set; } = new List<TaskInfo>();
 

@@ -233,14 +233,14 @@ namespace SkyTaskClient.ViewModels
         {
             SetSelfStarting(true, "SkyTaskClient");
 
-            SystemState.Userz = await DataRepository.GetUserId(Username, Password);
+            SystemState.User = await DataRepository.GetUserId(Username, Password);
 
-            if (SystemState.Userz != null)
+            if (SystemState.User != null)
             {
-                Nickname = SystemState.Userz.Nickname;
-                Avatar = SystemState.Userz.Avatar;
+                Nickname = SystemState.User.Nickname;
+                Avatar = SystemState.User.Avatar;
 
-                SystemState.TaskInfos = await DataRepository.GetTaskList(SystemState.Userz.Token, DateTime.Now.ToString());
+                SystemState.TaskInfos = await DataRepository.GetTaskList(SystemState.User.Token, DateTime.Now.ToString());
 
                 RefData();
 
@@ -339,7 +339,7 @@ namespace SkyTaskClient.ViewModels
 
                     Application.Current.Dispatcher.BeginInvoke((Action)(async () =>
                     {
-                        List<Notice> list = await DataRepository.GetMsgList(SystemState.Userz.Token, "0", 1);
+                        List<Notice> list = await DataRepository.GetMsgList(SystemState.User.Token, "0", 1);
 
                         if (list.Count != 0)
                         {
@@ -347,7 +347,7 @@ namespace SkyTaskClient.ViewModels
                             {
                                 Messenger.Default.Send(list, "ShowStandardBalloon");
 
-                                SystemState.TaskInfos = await DataRepository.GetTaskList(SystemState.Userz.Token, DateTime.Now.ToString());
+                                SystemState.TaskInfos = await DataRepository.GetTaskList(SystemState.User.Token, DateTime.Now.ToString());
 
                                 RefData();
                             }
@@ -361,7 +361,7 @@ namespace SkyTaskClient.ViewModels
                                     {
                                         Messenger.Default.Send(list, "ShowStandardBalloon");
 
-                                        SystemState.TaskInfos = await DataRepository.GetTaskList(SystemState.Userz.Token, DateTime.Now.ToString());
+                                        SystemState.TaskInfos = await DataRepository.GetTaskList(SystemState.User.Token, DateTime.Now.ToString());
 
                                         RefData();
 

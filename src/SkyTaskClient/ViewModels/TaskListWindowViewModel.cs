@@ -96,14 +96,14 @@ namespace SkyTaskClient.ViewModels
             {
                 if (PageID != "0")
                 {
-                    var result = await DataRepository.GetTaskList(SystemState.Userz.Token, DateTime.Now.ToString());
+                    var result = await DataRepository.GetTaskList(SystemState.User.Token, DateTime.Now.ToString());
                     SystemState.TaskInfos = result;
                     RefData();
                     vm.RefData();
                 }
                 else
                 {
-                    MsgDataList = await DataRepository.GetMsgList(SystemState.Userz.Token, "0", 1);
+                    MsgDataList = await DataRepository.GetMsgList(SystemState.User.Token, "0", 1);
                 }
             });
         }

@@ -379,16 +379,16 @@ namespace SkyTaskClient
             NotepadFile nf;
             GetXMLInfo(false);
             nf = SystemState.NotepadFiles.FirstOrDefault(f => f.FileID == newid);
-            NotepadWindowViewModel nvm = nf.Windowz.DataContext as NotepadWindowViewModel;
+            NotepadWindowViewModel nvm = nf.Window.DataContext as NotepadWindowViewModel;
             nvm.LoadNotepadWindow(nf);
-            nf.Windowz.Show();
+            nf.Window.Show();
 
-            nf.Windowz.Left = nvm.LeftPro;
-            nf.Windowz.Top = nvm.TopPro;
+            nf.Window.Left = nvm.LeftPro;
+            nf.Window.Top = nvm.TopPro;
             nvm.WidthPro = 300;
             nvm.HeightPro = 300;
-            nf.Windowz.Width = nvm.WidthPro;
-            nf.Windowz.Height = nvm.HeightPro;
+            nf.Window.Width = nvm.WidthPro;
+            nf.Window.Height = nvm.HeightPro;
 
             nvm.SaveXML(false);
         }
@@ -409,13 +409,13 @@ namespace SkyTaskClient
                 if (nf == null)
                 {
                     nf = new NotepadFile();
-                    nf.Windowz = new NotepadWindow();                    
+                    nf.Window = new NotepadWindow();                    
                     SystemState.NotepadFiles.Add(nf);
                 }
                 
                 nf.FileID = int.Parse(item.Element("FileID").Value);
                 nf.IsShow = bool.Parse(item.Element("IsShow").Value);
-                (nf.Windowz.DataContext as NotepadWindowViewModel).IsShow = nf.IsShow;
+                (nf.Window.DataContext as NotepadWindowViewModel).IsShow = nf.IsShow;
                 nf.Left = double.Parse(item.Element("Left").Value);
                 nf.Name = item.Element("Name").Value;
                 nf.Path = item.Element("Path").Value;
@@ -448,10 +448,10 @@ namespace SkyTaskClient
             }
             foreach (var item in SystemState.NotepadFiles)
             {
-                NotepadWindow nw = item.Windowz;
+                NotepadWindow nw = item.Window;
                 NotepadWindowViewModel nvm = nw.DataContext as NotepadWindowViewModel;
                 nvm.LoadNotepadWindow(item);
-                item.Windowz = nw;
+                item.Window = nw;
                 if (!item.IsShow)
                 {
                     nw.Visibility = Visibility.Hidden;
@@ -473,10 +473,10 @@ namespace SkyTaskClient
             {
                 Directory.CreateDirectory(SystemState.filesPath);
             }
-            NotepadWindow nw = file.Windowz;
+            NotepadWindow nw = file.Window;
             NotepadWindowViewModel nvm = nw.DataContext as NotepadWindowViewModel;
             nvm.LoadNotepadWindow(file);
-            file.Windowz = nw;           
+            file.Window = nw;           
             nw.Show();
             nw.Left = nvm.LeftPro;
             nw.Top = nvm.TopPro;
@@ -487,11 +487,11 @@ namespace SkyTaskClient
         }
         public void CloseNotepad(NotepadFile file)
         {
-            if (file.Windowz != null)
+            if (file.Window != null)
             {
-                file.Windowz.Visibility = Visibility.Hidden;
-                (file.Windowz.DataContext as NotepadWindowViewModel).IsShow = false;
-                (file.Windowz.DataContext as NotepadWindowViewModel).SaveXML(false);
+                file.Window.Visibility = Visibility.Hidden;
+                (file.Window.DataContext as NotepadWindowViewModel).IsShow = false;
+                (file.Window.DataContext as NotepadWindowViewModel).SaveXML(false);
                 
             }
         }

@@ -79,14 +79,14 @@ namespace SkyTaskClient
                           {
                               try
                               {
-                                  var doio4 = await DataRepository.GetMsgList(SystemState.User.Token, "0", 1);//getsystemNotice
+                                  var notices = await DataRepository.GetMsgList(SystemState.User.Token, "0", 1);//getsystemNotice
                                   string ids = "";
-                                  foreach (var item in doio4)
+                                  foreach (var item in notices)
                                   {
                                       ids = ids + item.Id + ",";
                                   }
-                                  var doio5 = await DataRepository.ReadMsgList(SystemState.User.Token, ids);
-                                  string status = doio5.Status;
+                                  var readResult = await DataRepository.ReadMsgList(SystemState.User.Token, ids);
+                                  string status = readResult.Status;
                               }
                               catch (Exception ex)
                               {

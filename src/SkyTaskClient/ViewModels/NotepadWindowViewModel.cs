@@ -114,11 +114,11 @@ namespace SkyTaskClient.ViewModels
                 if (!string.IsNullOrWhiteSpace(notepadFile.Txt))
                 {
                     notepadFile.Txt += "\r\n";
-                    notepadFile.Txt += line.ToString();
+                    notepadFile.Txt += line;
                 }
                 else
                 {
-                    notepadFile.Txt = line.ToString();
+                    notepadFile.Txt = line;
                 }
             }
 
